@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using GTA;
+using UI = GTA.UI;
 using GTA.Native;
 using GTA.Math;
 using System.IO.Ports;
