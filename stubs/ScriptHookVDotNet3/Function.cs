@@ -45,8 +45,6 @@ namespace GTA.Native
 
         static Scene SceneOf(object handle) => Host.Scenes.TryGetValue(I(handle), out Scene scene) ? scene : null;
 
-        static Blip BlipOf(object handle) => Host.Blips.FirstOrDefault(blip => blip.Handle == I(handle));
-
         static SceneClip Clip(object scene, object dictionary, object name) => new SceneClip { Scene = I(scene), Dictionary = (string)dictionary, Name = (string)name };
 
         static object Invoke(Hash hash, object[] a)
@@ -194,8 +192,8 @@ namespace GTA.Native
                     ((Blip)a[0]).Name = Host.BlipName;
                     return null;
                 case Hash.REMOVE_BLIP:
-                    Blip removed = BlipOf(Marshal.ReadInt32((IntPtr)a[0]));
-                    removed?.Delete();
+                    int removed = Marshal.ReadInt32((IntPtr)a[0]);
+                    Host.Blips.RemoveAll(found => found.Handle == removed);
                     Marshal.WriteInt32((IntPtr)a[0], 0);
                     return null;
 

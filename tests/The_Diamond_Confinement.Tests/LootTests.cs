@@ -20,8 +20,10 @@ namespace The_Diamond_Confinement.Tests
         public void EveryPileIsBlippedByModelFrozenAndInvincible()
         {
             StartHeist();
-            Prop server = World.CreateProp(new Model("tr_prop_tr_corp_servercln_01a"), new Vector3(0f, 0f, 0f), false, false);
-            Cash_Grab_Creator.LootSpawn.Add(server);
+            foreach (string model in new[] { "h4_prop_h4_coke_stack_01a", "h4_prop_h4_weed_stack_01a", "tr_prop_tr_corp_servercln_01a" })
+            {
+                Cash_Grab_Creator.LootSpawn.Add(World.CreateProp(new Model(model), new Vector3(0f, 0f, 0f), false, false));
+            }
             Host.Frame();
             Host.Frame();
             var sprites = new Dictionary<string, int>

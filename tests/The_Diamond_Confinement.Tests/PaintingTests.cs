@@ -39,6 +39,7 @@ namespace The_Diamond_Confinement.Tests
             Goto(cabinet);
             Host.Frame();
             Assert.Contains("help: Press ~INPUT_CONTEXT~ to cut the painting.", Host.Screen);
+            Assert.Equal("Painting Display", cabinet.AttachedBlip.Name);
             Press(Control.Context);
             Assert.Equal(1, Painting.ExtraLootSwitch);
             Assert.Null(painting.AttachedTo);

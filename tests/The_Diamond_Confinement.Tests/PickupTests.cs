@@ -17,8 +17,12 @@ namespace The_Diamond_Confinement.Tests
 
             Pickup health = Pickups.pickupList[0];
             Pickup armour = Pickups.pickupList[1];
-            // Near, but not within 1 unit: not collected, so it stays.
+            // Near, but not within 1 unit: it stays, whether or not its object is gone.
             Player.Position = health.Position + new Vector3(1.5f, 0f, 0f);
+            Host.Frame();
+            Assert.Equal(3, Pickups.pickupList.Count);
+            armour.IsCollected = true;
+            Player.Position = armour.Position + new Vector3(1.5f, 0f, 0f);
             Host.Frame();
             Assert.Equal(3, Pickups.pickupList.Count);
             Player.Position = health.Position;
