@@ -343,8 +343,8 @@ namespace The_Diamond_Confinement
                                 case 10:
                                     UI.Screen.ShowHelpTextThisFrame("Press ~INPUT_ATTACK~ repeatedly to grab the loot.");
                                     // No input is needed here; the exit starts as soon as the grab
-                                    // scene ends.
-                                    if (Function.Call<float>(Hash.GET_SYNCHRONIZED_SCENE_PHASE, The_Diamond_Confinement.TestCutsceneAnim) >= 1f)
+                                    // scene ends and its last take step has run.
+                                    if (Function.Call<float>(Hash.GET_SYNCHRONIZED_SCENE_PHASE, The_Diamond_Confinement.TestCutsceneAnim) >= 1f && cashindexcayo == -1)
                                     {
                                         The_Diamond_Confinement.TestCutsceneAnim = Function.Call<int>(Hash.CREATE_SYNCHRONIZED_SCENE, Cash.Position.X, Cash.Position.Y, Cash.Position.Z, 0f, 0f, Cash.Heading, 2);
                                         Function.Call(Hash.TASK_SYNCHRONIZED_SCENE, Game.Player.Character, The_Diamond_Confinement.TestCutsceneAnim, The_Diamond_Confinement.LoadDict("anim@scripted@heist@ig1_table_grab@cash@male@"), "exit", 4.0f, -4.0f, 1033, 0, 1000f, 0);
@@ -448,7 +448,7 @@ namespace The_Diamond_Confinement
                                         The_Diamond_Confinement.lastHelpTime = Game.GameTime;
                                         UI.Screen.ShowHelpTextThisFrame("Press ~INPUT_ATTACK~ repeatedly to grab the loot.");
                                     }
-                                    if (Function.Call<float>(Hash.GET_SYNCHRONIZED_SCENE_PHASE, The_Diamond_Confinement.TestCutsceneAnim) >= 1f)
+                                    if (Function.Call<float>(Hash.GET_SYNCHRONIZED_SCENE_PHASE, The_Diamond_Confinement.TestCutsceneAnim) >= 1f && goldindexcayo == -1)
                                     {
                                         // Only the gold path disposes the finished grab scene
                                         // before making the exit scene.
@@ -967,9 +967,9 @@ namespace The_Diamond_Confinement
             Prop Box;
             Model model = new Model("h4_prop_h4_cash_stack_01a");
             Box = World.CreateProp(model, new Vector3(0f, 0f, 0f), false, false);
-            Box.MarkAsNoLongerNeeded();
             if (Box != null)
             {
+                Box.MarkAsNoLongerNeeded();
                 Box.Delete();
             }
             int Loot = Function.Call<int>(Hash.GET_RANDOM_INT_IN_RANGE, 1, 5);
@@ -1043,9 +1043,9 @@ namespace The_Diamond_Confinement
             Prop Box;
             Model model = new Model("h4_prop_h4_cash_stack_01a");
             Box = World.CreateProp(model, new Vector3(0f, 0f, 0f), false, false);
-            Box.MarkAsNoLongerNeeded();
             if (Box != null)
             {
+                Box.MarkAsNoLongerNeeded();
                 Box.Delete();
             }
             int Loot = Function.Call<int>(Hash.GET_RANDOM_INT_IN_RANGE, 1, 4);
@@ -1106,9 +1106,9 @@ namespace The_Diamond_Confinement
             Prop Box;
             Model model = new Model("h4_prop_h4_gold_stack_01a");
             Box = World.CreateProp(model, new Vector3(0f, 0f, 0f), false, false);
-            Box.MarkAsNoLongerNeeded();
             if (Box != null)
             {
+                Box.MarkAsNoLongerNeeded();
                 Box.Delete();
             }
             int Loot = Function.Call<int>(Hash.GET_RANDOM_INT_IN_RANGE, 1, 4);
@@ -1169,9 +1169,9 @@ namespace The_Diamond_Confinement
             Prop Box;
             Model model = new Model("h4_prop_h4_cash_stack_01a");
             Box = World.CreateProp(model, new Vector3(0f, 0f, 0f), false, false);
-            Box.MarkAsNoLongerNeeded();
             if (Box != null)
             {
+                Box.MarkAsNoLongerNeeded();
                 Box.Delete();
             }
             int Loot = Function.Call<int>(Hash.GET_RANDOM_INT_IN_RANGE, 1, 4);

@@ -29,8 +29,8 @@ namespace The_Diamond_Confinement
 
         public static bool CanPedSeeAndHearPed(this Ped ped, Ped otherPed, float angle = 90f, float distance = 30f)
         {
-            // The roles flip here: otherPed is the observer, so it must face ped within angle and
-            // stand within distance, and must also hear ped.
+            // ped is the observer, as the name says: it must face otherPed within angle and stand
+            // within distance, and must also hear otherPed (the native takes the heard one first).
             return otherPed.IsPedVisibleToPed(ped, angle, distance) && Function.Call<bool>(Hash.CAN_PED_HEAR_PLAYER, otherPed, ped);
         }
         public static bool CanPedSeeOrHearPed(this Ped ped, Ped otherPed, float angle = 90f, float distance = 30f)

@@ -264,7 +264,7 @@ namespace The_Diamond_Confinement
             Function.Call((Hash)0xC77720A12FE14A86,SwitchBlade,The_Diamond_Confinement.TestCutsceneAnim,("ver_0" + animationchoice.ToString() + "_cutting_top_left_idle_w_me_switchblade"),The_Diamond_Confinement.LoadDict("anim_heist@hs3f@ig11_steal_painting@male@"),(float)1000.0,(float)0.0,0,(float)1000.0);
             Anims.FORCE_ENTITY_AI_AND_ANIMATION_UPDATE(SwitchBlade);
             Function.Call((Hash)0xC77720A12FE14A86,Painting,The_Diamond_Confinement.TestCutsceneAnim,("ver_0" + animationchoice.ToString() + "_cutting_top_left_idle_ch_prop_ch_sec_cabinet_02a"),"anim_heist@hs3f@ig11_steal_painting@male@",(float)1000.0,(float)0.0,0,(float)1000.0);
-            Function.Call((Hash)0xC77720A12FE14A86,loot,The_Diamond_Confinement.TestCutsceneAnim,("ver_0" + animationchoice.ToString() + "_cutting_bottom_left_idle_ch_prop_vault_painting_01a"),"anim_heist@hs3f@ig11_steal_painting@male@",(float)1000.0,(float)0.0,0,(float)1000.0);
+            Function.Call((Hash)0xC77720A12FE14A86,loot,The_Diamond_Confinement.TestCutsceneAnim,("ver_0" + animationchoice.ToString() + "_cutting_top_left_idle_ch_prop_vault_painting_01a"),"anim_heist@hs3f@ig11_steal_painting@male@",(float)1000.0,(float)0.0,0,(float)1000.0);
             Function.Call((Hash)0xE32EFE9AB4A9AA0C,The_Diamond_Confinement.CutsceneCam,The_Diamond_Confinement.TestCutsceneAnim,("ver_0" + animationchoice.ToString() + "_cutting_top_left_idle_cam_bre"),"anim_heist@hs3f@ig11_steal_painting@male@");
             Anims.SET_SYNCHRONIZED_SCENE_LOOPED(The_Diamond_Confinement.TestCutsceneAnim,true);
             ExtraLootSwitch = 4;
@@ -389,8 +389,8 @@ namespace The_Diamond_Confinement
       Prop testing;
       Model model = new Model("ch_prop_ch_sec_cabinet_02a");
       testing = World.CreatePropNoOffset(model,new Vector3(0.0f,0.0f,0.0f),false);
-      testing.MarkAsNoLongerNeeded();
       if(testing != null) {
+        testing.MarkAsNoLongerNeeded();
         testing.Delete();
       }
       model = new Model("ch_prop_ch_sec_cabinet_02a");

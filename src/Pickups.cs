@@ -181,7 +181,6 @@ namespace The_Diamond_Confinement
                         {
                             if (!pickup.ObjectExists())
                             {
-                                pickup.Delete();
                                 Blip blip = Function.Call<Blip>(Hash.GET_BLIP_FROM_ENTITY, pickup);
                                 while (blip != Function.Call<Blip>(Hash.GET_BLIP_FROM_ENTITY, pickup))
                                 {
@@ -197,6 +196,8 @@ namespace The_Diamond_Confinement
                                 // REMOVE_BLIP takes the handle by address. That is why the handle
                                 // is copied into a local int, and why the method is unsafe.
                                 Function.Call(Hash.REMOVE_BLIP, &handle1);
+                                // Deleted only once its marker is found and removed.
+                                pickup.Delete();
 
                                 // Removed from the list only after its marker is removed, so a
                                 // pickup never leaves the list with its marker still tracked.
@@ -220,9 +221,8 @@ namespace The_Diamond_Confinement
                 // the loop.
                 foreach (Pickup pickup in pickupList.ToList<Pickup>())
                 {
-                    if (pickup.Exists())
+                    if (pickup != null && pickup.Exists())
                     {
-                        pickup.Delete();
                         Blip blip = Function.Call<Blip>(Hash.GET_BLIP_FROM_ENTITY, pickup);
                         while (blip != Function.Call<Blip>(Hash.GET_BLIP_FROM_ENTITY, pickup))
                         {
@@ -237,6 +237,7 @@ namespace The_Diamond_Confinement
                         }
                         // The handle is passed by address, as in CHECK_PICKUPS.
                         Function.Call(Hash.REMOVE_BLIP, &handle1);
+                        pickup.Delete();
 
                         pickupList.Remove(pickup);
                     }

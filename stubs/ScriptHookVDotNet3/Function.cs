@@ -175,7 +175,9 @@ namespace GTA.Native
                     Host.Blips.Add(blip);
                     return blip;
                 case Hash.GET_BLIP_FROM_ENTITY:
-                    return Host.Blips.FirstOrDefault(found => found.Target == ((PoolObject)a[0]).Handle) ?? new Blip(0);
+                    // A handle that no longer exists has no blip.
+                    bool exists = a[0] is Pickup pickup ? pickup.Exists() : ((Entity)a[0]).Exists();
+                    return (exists ? Host.Blips.FirstOrDefault(found => found.Target == ((PoolObject)a[0]).Handle) : null) ?? new Blip(0);
                 case Hash.SET_BLIP_SPRITE:
                     ((Blip)a[0]).Sprite = (BlipSprite)I(a[1]);
                     return null;

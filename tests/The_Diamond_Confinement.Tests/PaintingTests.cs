@@ -59,6 +59,8 @@ namespace The_Diamond_Confinement.Tests
             Assert.Equal(3, Painting.ExtraLootSwitch);
             Press(Control.MoveLeftOnly);
             Assert.Equal(4, Painting.ExtraLootSwitch);
+            // The painting idles in the same clip as the other five.
+            Assert.Equal(Player.Clip.Name + "_ch_prop_vault_painting_01a", painting.Clip.Name);
             Assert.Equal(0f, Heist_Hud.Actual_Take);
             Press(Control.MoveDownOnly);
 

@@ -17,6 +17,7 @@ namespace The_Diamond_Confinement.Tests
 
             Pickup health = Pickups.pickupList[0];
             Pickup armour = Pickups.pickupList[1];
+            Pickup pistol = Pickups.pickupList[2];
             // Near, but not within 1 unit: it stays, whether or not its object is gone.
             Player.Position = health.Position + new Vector3(1.5f, 0f, 0f);
             Host.Frame();
@@ -38,6 +39,7 @@ namespace The_Diamond_Confinement.Tests
             Assert.Equal(armour, Assert.Single(Pickups.pickupList));
             Assert.Empty(Host.Pickups);
             Assert.Single(Host.Blips, blip => blip.Target == armour.Handle);
+            Assert.DoesNotContain(Host.Blips, blip => blip.Target == pistol.Handle);
         }
     }
 }
