@@ -422,12 +422,13 @@ namespace The_Diamond_Confinement
         // The model name is the base name plus the suffix; for example, index 2 gives
         // "ch_prop_vault_painting_01c".
         Prop extraLoot = World.CreateProp(The_Diamond_Confinement.RequestModel("ch_prop_vault_painting_01" + names[num2]),pposition,false,false);
-        // The offset is in the cabinet's own space: 0.5 along its Y axis and 1 up. Stage 0
-        // detaches the painting before the first scene.
-        extraLoot.AttachTo(testing,new Vector3(0.0f,0.5f,1f),new Vector3(0.0f,0.0f,0.0f));
-        extraLoot.Heading = HHeading;
-        if(extraLoot != null)
+        if(extraLoot != null) {
+          // The offset is in the cabinet's own space: 0.5 along its Y axis and 1 up. Stage 0
+          // detaches the painting before the first scene.
+          extraLoot.AttachTo(testing,new Vector3(0.0f,0.5f,1f),new Vector3(0.0f,0.0f,0.0f));
+          extraLoot.Heading = HHeading;
           LootSpawn.Add(extraLoot);
+        }
         return testing;
       } else
         return testing;
