@@ -12,29 +12,29 @@ namespace The_Diamond_Confinement
             get
             {
                 Ped playerPed = Game.Player.Character;
-                float num = 5f;
+                float multiplier = 5f;
                 // Shooting keeps the full base of 5 and skips every reduction below, including the
                 // vehicle factor.
                 if (!playerPed.IsShooting)
                 {
                     if (playerPed.IsRunning)
-                        num *= 0.3f;
+                        multiplier *= 0.3f;
                     else if (playerPed.IsJumping)
-                        num *= 0.4f;
+                        multiplier *= 0.4f;
                     else if (playerPed.IsAnySpeechPlaying)
-                        num *= 0.1f;
+                        multiplier *= 0.1f;
                     if (playerPed.CurrentVehicle != null)
                     {
                         Vehicle currentVehicle = playerPed.CurrentVehicle;
                         // Without a siren, noise scales with speed: at 40, 5 * 0.4 * 40 / 80 = 1,
                         // and a stopped vehicle gives 0.
                         if (currentVehicle.IsSirenActive)
-                            num *= 2f;
+                            multiplier *= 2f;
                         else
-                            num *= 0.4f * currentVehicle.Speed / 80f;
+                            multiplier *= 0.4f * currentVehicle.Speed / 80f;
                     }
                 }
-                return num;
+                return multiplier;
             }
         }
 
