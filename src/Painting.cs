@@ -91,10 +91,8 @@ namespace The_Diamond_Confinement
               // cabinet. From here on the scenes move it.
               loot.IsPositionFrozen = true;
               loot.Detach();
-              Random Random = new Random();
               // The upper bound of Next is exclusive, so this yields 1 or 2.
-              int animationchoice2 = Random.Next(1,3);
-              animationchoice = animationchoice2;
+              animationchoice = new Random().Next(1,3);
               // Credited in stage 4 as one sixth: 2350000 / 6 ≈ 391666.67 per painting.
               The_Diamond_Confinement.Potential_Cut = 2350000f;
               The_Diamond_Confinement.LoadDict("anim_heist@hs3f@ig11_steal_painting@male@");
@@ -386,12 +384,12 @@ namespace The_Diamond_Confinement
     /// </summary>
     public static Prop RandomPainting(Vector3 pposition,float HHeading)
     {
-      Prop testing;
+      Prop cabinet;
       Model model = new Model("ch_prop_ch_sec_cabinet_02a");
-      testing = World.CreatePropNoOffset(model,new Vector3(0.0f,0.0f,0.0f),false);
-      if(testing != null) {
-        testing.MarkAsNoLongerNeeded();
-        testing.Delete();
+      cabinet = World.CreatePropNoOffset(model,new Vector3(0.0f,0.0f,0.0f),false);
+      if(cabinet != null) {
+        cabinet.MarkAsNoLongerNeeded();
+        cabinet.Delete();
       }
       model = new Model("ch_prop_ch_sec_cabinet_02a");
       // Request waits up to 10000 ms. The loop below then polls every 50 ms until the model is
@@ -400,9 +398,9 @@ namespace The_Diamond_Confinement
       if(model.IsValid && model.IsInCdImage) {
         while(!model.IsLoaded)
           Script.Wait(50);
-        testing = World.CreatePropNoOffset(model,pposition,new Vector3(0.0f,0.0f,HHeading),false);
-        if(testing != null)
-          PCSpawn.Add(testing);
+        cabinet = World.CreatePropNoOffset(model,pposition,new Vector3(0.0f,0.0f,HHeading),false);
+        if(cabinet != null)
+          PCSpawn.Add(cabinet);
 
         // Ten suffixes, so the index produced below must stay within 0 to 9.
         string[] names = new string[10]
@@ -418,20 +416,20 @@ namespace The_Diamond_Confinement
           "i",
           "j"
         };
-        int num2 = Function.Call<int>((Hash)0xD53343AA4FB7DD28,0,10);
+        int index = Function.Call<int>((Hash)0xD53343AA4FB7DD28,0,10);
         // The model name is the base name plus the suffix; for example, index 2 gives
         // "ch_prop_vault_painting_01c".
-        Prop extraLoot = World.CreateProp(The_Diamond_Confinement.RequestModel("ch_prop_vault_painting_01" + names[num2]),pposition,false,false);
+        Prop extraLoot = World.CreateProp(The_Diamond_Confinement.RequestModel("ch_prop_vault_painting_01" + names[index]),pposition,false,false);
         if(extraLoot != null) {
           // The offset is in the cabinet's own space: 0.5 along its Y axis and 1 up. Stage 0
           // detaches the painting before the first scene.
-          extraLoot.AttachTo(testing,new Vector3(0.0f,0.5f,1f),new Vector3(0.0f,0.0f,0.0f));
+          extraLoot.AttachTo(cabinet,new Vector3(0.0f,0.5f,1f),new Vector3(0.0f,0.0f,0.0f));
           extraLoot.Heading = HHeading;
           LootSpawn.Add(extraLoot);
         }
-        return testing;
+        return cabinet;
       } else
-        return testing;
+        return cabinet;
     }
 
     /// <summary>
@@ -439,7 +437,7 @@ namespace The_Diamond_Confinement
     /// </summary>
     public static void SPAWN_PAINTING(Vector3 pposition,float HHeading)
     {
-      Prop Painting = RandomPainting(pposition,HHeading);
+      RandomPainting(pposition,HHeading);
     }
 
     public static List<Prop> PCSpawn = new List<Prop>();
