@@ -38,11 +38,11 @@ namespace The_Diamond_Confinement
       if(AllowPaintingGrab == true) {
         // The lists are copied with ToList because the last stage removes entries from both while
         // this loop is running.
-        foreach(Prop Painting in PCSpawn.ToList()) {
-          if(Groups.IS_PED_AT_DESTINATION(Game.Player.Character,Painting.Position,2)) {
+        foreach(Prop cabinet in PCSpawn.ToList()) {
+          if(Groups.IS_PED_AT_DESTINATION(Game.Player.Character,cabinet.Position,2)) {
             foreach(Prop loot in LootSpawn.ToList()) {
               if(Groups.IS_PED_AT_DESTINATION(Game.Player.Character,loot.Position,2)) {
-                Paintings_Method(Painting,loot);
+                Paintings_Method(cabinet,loot);
               }
             }
           }
@@ -76,14 +76,14 @@ namespace The_Diamond_Confinement
     public static int animationchoice = 0;
     /// <summary>
     /// Each case either returns at once when there is no input, or blocks this script with
-    /// Script.Wait until its clips finish. The unsafe context is needed to take SceneHandle's
+    /// Script.Wait until its clips finish. The unsafe context is needed to take the task sequence's
     /// address.
     /// </summary>
-    public static unsafe void Paintings_Method(Prop Painting,Prop loot)
+    public static unsafe void Paintings_Method(Prop cabinet,Prop loot)
     {
       switch(ExtraLootSwitch) {
         case 0:
-          if(Game.Player.Character.Position.DistanceTo(Painting.Position) < 2.0f) {
+          if(Game.Player.Character.Position.DistanceTo(cabinet.Position) < 2.0f) {
             Screen.ShowHelpTextThisFrame("Press ~INPUT_CONTEXT~ to cut the painting.");
             if(Game.IsControlJustPressed((GTA.Control)51)) {
               if(The_Diamond_Confinement.DEBUG == true) { Heist_Hud.TAKE_BAR_SHOW = true; }
@@ -101,15 +101,15 @@ namespace The_Diamond_Confinement
               Function.Call((Hash)0x2F844A8B08D76685,"DLC_HEIST3/HEIST_FINALE_STEAL_PAINTINGS",false,-1);
               Script.Wait(50);
               // Both values are derived from the enter clip at the cabinet's position and
-              // rotation. Only Match's X, Y and Z and Match2.Z are used below.
-              Vector3 Match = Function.Call<Vector3>((Hash)0xBE22B26DD764C040,"anim_heist@hs3f@ig11_steal_painting@male@",("ver_0" + animationchoice.ToString() + "_top_left_enter"),Painting.Position.X,Painting.Position.Y,Painting.Position.Z,Painting.Rotation.X,Painting.Rotation.Y,Painting.Rotation.Z,0f,2);
-              Vector3 Match2 = Function.Call<Vector3>((Hash)0x4B805E6046EE9E47,"anim_heist@hs3f@ig11_steal_painting@male@",("ver_0" + animationchoice.ToString() + "_top_left_enter"),Painting.Position.X,Painting.Position.Y,Painting.Position.Z,Painting.Rotation.X,Painting.Rotation.Y,Painting.Rotation.Z,0f,2);
-              int SceneHandle = 0;
-              Function.Call((Hash)0xE8854A4326B9E12B,(void*)&SceneHandle);
-              Function.Call((Hash)0x15D3A79D4E44B913,0,Match.X,Match.Y,Match.Z,1f,20000,0.1f,512,Match2.Z);
-              Function.Call((Hash)0x39E72BC99E6360CB,SceneHandle);
-              Function.Call((Hash)0x5ABA3986D90D8A3B,Game.Player.Character,SceneHandle);
-              Function.Call((Hash)0x3841422E9C488D8C,(void*)&SceneHandle);
+              // rotation. Only startPosition's X, Y and Z and startRotation.Z are used below.
+              Vector3 startPosition = Function.Call<Vector3>((Hash)0xBE22B26DD764C040,"anim_heist@hs3f@ig11_steal_painting@male@",("ver_0" + animationchoice.ToString() + "_top_left_enter"),cabinet.Position.X,cabinet.Position.Y,cabinet.Position.Z,cabinet.Rotation.X,cabinet.Rotation.Y,cabinet.Rotation.Z,0f,2);
+              Vector3 startRotation = Function.Call<Vector3>((Hash)0x4B805E6046EE9E47,"anim_heist@hs3f@ig11_steal_painting@male@",("ver_0" + animationchoice.ToString() + "_top_left_enter"),cabinet.Position.X,cabinet.Position.Y,cabinet.Position.Z,cabinet.Rotation.X,cabinet.Rotation.Y,cabinet.Rotation.Z,0f,2);
+              int sequence = 0;
+              Function.Call((Hash)0xE8854A4326B9E12B,(void*)&sequence);
+              Function.Call((Hash)0x15D3A79D4E44B913,0,startPosition.X,startPosition.Y,startPosition.Z,1f,20000,0.1f,512,startRotation.Z);
+              Function.Call((Hash)0x39E72BC99E6360CB,sequence);
+              Function.Call((Hash)0x5ABA3986D90D8A3B,Game.Player.Character,sequence);
+              Function.Call((Hash)0x3841422E9C488D8C,(void*)&sequence);
               Script.Wait(500);
               while(!(Function.Call<int>((Hash)0x00A9010CFE1E3533,Game.Player.Character) == -1)) {
                 Script.Wait(0);
@@ -140,8 +140,8 @@ namespace The_Diamond_Confinement
               // is shown again once the scene has taken it over.
               SwitchBlade.IsVisible = false;
               // The cabinet's transform is captured once here for the enter and first idle scenes.
-              Vector3 pos = Painting.Position;
-              Vector3 rot = Painting.Rotation;
+              Vector3 pos = cabinet.Position;
+              Vector3 rot = cabinet.Rotation;
               // Every stage follows the same pattern. A scene is created at the cabinet's position
               // and rotation. The player, Bag, SwitchBlade, cabinet, painting and camera each get
               // a clip sharing the "ver_0N_<stage>" prefix. The scene is then either looped as an
@@ -152,7 +152,7 @@ namespace The_Diamond_Confinement
               Function.Call((Hash)0xC77720A12FE14A86,Bag,The_Diamond_Confinement.TestCutsceneAnim,("ver_0" + animationchoice.ToString() + "_top_left_enter_hei_p_m_bag_var22_arm_s"),"anim_heist@hs3f@ig11_steal_painting@male@",(float)1000.0,(float)0.0,0,(float)1000.0);
               Function.Call((Hash)0xC77720A12FE14A86,SwitchBlade,The_Diamond_Confinement.TestCutsceneAnim,("ver_0" + animationchoice.ToString() + "_top_left_enter_w_me_switchblade"),The_Diamond_Confinement.LoadDict("anim_heist@hs3f@ig11_steal_painting@male@"),(float)1000.0,(float)0.0,0,(float)1000.0);
               Anims.FORCE_ENTITY_AI_AND_ANIMATION_UPDATE(SwitchBlade);
-              Function.Call((Hash)0xC77720A12FE14A86,Painting,The_Diamond_Confinement.TestCutsceneAnim,("ver_0" + animationchoice.ToString() + "_top_left_enter_ch_prop_ch_sec_cabinet_02a"),"anim_heist@hs3f@ig11_steal_painting@male@",(float)1000.0,(float)0.0,0,(float)1000.0);
+              Function.Call((Hash)0xC77720A12FE14A86,cabinet,The_Diamond_Confinement.TestCutsceneAnim,("ver_0" + animationchoice.ToString() + "_top_left_enter_ch_prop_ch_sec_cabinet_02a"),"anim_heist@hs3f@ig11_steal_painting@male@",(float)1000.0,(float)0.0,0,(float)1000.0);
               Function.Call((Hash)0xC77720A12FE14A86,loot,The_Diamond_Confinement.TestCutsceneAnim,("ver_0" + animationchoice.ToString() + "_top_left_enter_ch_prop_vault_painting_01a"),"anim_heist@hs3f@ig11_steal_painting@male@",(float)1000.0,(float)0.0,0,(float)1000.0);
               Function.Call((Hash)0xE32EFE9AB4A9AA0C,The_Diamond_Confinement.CutsceneCam,The_Diamond_Confinement.TestCutsceneAnim,("ver_0" + animationchoice.ToString() + "_top_left_enter_cam_tle"),"anim_heist@hs3f@ig11_steal_painting@male@");
               SwitchBlade.IsVisible = true;
@@ -172,7 +172,7 @@ namespace The_Diamond_Confinement
               Function.Call((Hash)0xC77720A12FE14A86,Bag,The_Diamond_Confinement.TestCutsceneAnim,("ver_0" + animationchoice.ToString() + "_cutting_top_left_idle_hei_p_m_bag_var22_arm_s"),"anim_heist@hs3f@ig11_steal_painting@male@",(float)1000.0,(float)0.0,0,(float)1000.0);
               Function.Call((Hash)0xC77720A12FE14A86,SwitchBlade,The_Diamond_Confinement.TestCutsceneAnim,("ver_0" + animationchoice.ToString() + "_cutting_top_left_idle_w_me_switchblade"),The_Diamond_Confinement.LoadDict("anim_heist@hs3f@ig11_steal_painting@male@"),(float)1000.0,(float)0.0,0,(float)1000.0);
               Anims.FORCE_ENTITY_AI_AND_ANIMATION_UPDATE(SwitchBlade);
-              Function.Call((Hash)0xC77720A12FE14A86,Painting,The_Diamond_Confinement.TestCutsceneAnim,("ver_0" + animationchoice.ToString() + "_cutting_top_left_idle_ch_prop_ch_sec_cabinet_02a"),"anim_heist@hs3f@ig11_steal_painting@male@",(float)1000.0,(float)0.0,0,(float)1000.0);
+              Function.Call((Hash)0xC77720A12FE14A86,cabinet,The_Diamond_Confinement.TestCutsceneAnim,("ver_0" + animationchoice.ToString() + "_cutting_top_left_idle_ch_prop_ch_sec_cabinet_02a"),"anim_heist@hs3f@ig11_steal_painting@male@",(float)1000.0,(float)0.0,0,(float)1000.0);
               Function.Call((Hash)0xC77720A12FE14A86,loot,The_Diamond_Confinement.TestCutsceneAnim,("ver_0" + animationchoice.ToString() + "_cutting_top_left_idle_ch_prop_vault_painting_01a"),"anim_heist@hs3f@ig11_steal_painting@male@",(float)1000.0,(float)0.0,0,(float)1000.0);
               Function.Call((Hash)0xE32EFE9AB4A9AA0C,The_Diamond_Confinement.CutsceneCam,The_Diamond_Confinement.TestCutsceneAnim,("ver_0" + animationchoice.ToString() + "_cutting_top_left_idle_cam_tle"),"anim_heist@hs3f@ig11_steal_painting@male@");
               // The looped idle holds the player in place, with no time limit, until the next
@@ -188,12 +188,12 @@ namespace The_Diamond_Confinement
           // Unlike stage 0, stages 1 to 4 use IsControlPressed, so holding the direction is enough
           // and no fresh press is needed.
           if(Game.IsControlPressed((GTA.Control)35)) {
-            The_Diamond_Confinement.TestCutsceneAnim = Function.Call<int>((Hash)0x8C18E0F9080ADD73,Painting.Position.X,Painting.Position.Y,Painting.Position.Z,Painting.Rotation.X,Painting.Rotation.Y,Painting.Rotation.Z,2);
+            The_Diamond_Confinement.TestCutsceneAnim = Function.Call<int>((Hash)0x8C18E0F9080ADD73,cabinet.Position.X,cabinet.Position.Y,cabinet.Position.Z,cabinet.Rotation.X,cabinet.Rotation.Y,cabinet.Rotation.Z,2);
             Function.Call((Hash)0xEEA929141F699854,Game.Player.Character,The_Diamond_Confinement.TestCutsceneAnim,"anim_heist@hs3f@ig11_steal_painting@male@",("ver_0" + animationchoice.ToString() + "_cutting_top_left_to_right"),6.0,0.0,0,0,1148846080,0);
             Function.Call((Hash)0xC77720A12FE14A86,Bag,The_Diamond_Confinement.TestCutsceneAnim,("ver_0" + animationchoice.ToString() + "_cutting_top_left_to_right_hei_p_m_bag_var22_arm_s"),"anim_heist@hs3f@ig11_steal_painting@male@",(float)1000.0,(float)0.0,0,(float)1000.0);
             Function.Call((Hash)0xC77720A12FE14A86,SwitchBlade,The_Diamond_Confinement.TestCutsceneAnim,("ver_0" + animationchoice.ToString() + "_cutting_top_left_to_right_w_me_switchblade"),The_Diamond_Confinement.LoadDict("anim_heist@hs3f@ig11_steal_painting@male@"),(float)1000.0,(float)0.0,0,(float)1000.0);
             Anims.FORCE_ENTITY_AI_AND_ANIMATION_UPDATE(SwitchBlade);
-            Function.Call((Hash)0xC77720A12FE14A86,Painting,The_Diamond_Confinement.TestCutsceneAnim,("ver_0" + animationchoice.ToString() + "_cutting_top_left_to_right_ch_prop_ch_sec_cabinet_02a"),"anim_heist@hs3f@ig11_steal_painting@male@",(float)1000.0,(float)0.0,0,(float)1000.0);
+            Function.Call((Hash)0xC77720A12FE14A86,cabinet,The_Diamond_Confinement.TestCutsceneAnim,("ver_0" + animationchoice.ToString() + "_cutting_top_left_to_right_ch_prop_ch_sec_cabinet_02a"),"anim_heist@hs3f@ig11_steal_painting@male@",(float)1000.0,(float)0.0,0,(float)1000.0);
             Function.Call((Hash)0xC77720A12FE14A86,loot,The_Diamond_Confinement.TestCutsceneAnim,("ver_0" + animationchoice.ToString() + "_cutting_top_left_to_right_ch_prop_vault_painting_01a"),"anim_heist@hs3f@ig11_steal_painting@male@",(float)1000.0,(float)0.0,0,(float)1000.0);
             Function.Call((Hash)0xE32EFE9AB4A9AA0C,The_Diamond_Confinement.CutsceneCam,The_Diamond_Confinement.TestCutsceneAnim,("ver_0" + animationchoice.ToString() + "_cutting_top_left_to_right_cam"),"anim_heist@hs3f@ig11_steal_painting@male@");
             // Transition scenes are not looped so that the wait below can end.
@@ -201,12 +201,12 @@ namespace The_Diamond_Confinement
             while(!Function.Call<bool>((Hash)0x20B711662962B472,Game.Player.Character,The_Diamond_Confinement.LoadDict("anim_heist@hs3f@ig11_steal_painting@male@"),("ver_0" + animationchoice.ToString() + "_cutting_top_left_to_right"),3)) {
               Script.Wait(0);
             }
-            The_Diamond_Confinement.TestCutsceneAnim = Function.Call<int>((Hash)0x8C18E0F9080ADD73,Painting.Position.X,Painting.Position.Y,Painting.Position.Z,Painting.Rotation.X,Painting.Rotation.Y,Painting.Rotation.Z,2);
+            The_Diamond_Confinement.TestCutsceneAnim = Function.Call<int>((Hash)0x8C18E0F9080ADD73,cabinet.Position.X,cabinet.Position.Y,cabinet.Position.Z,cabinet.Rotation.X,cabinet.Rotation.Y,cabinet.Rotation.Z,2);
             Function.Call((Hash)0xEEA929141F699854,Game.Player.Character,The_Diamond_Confinement.TestCutsceneAnim,"anim_heist@hs3f@ig11_steal_painting@male@",("ver_0" + animationchoice.ToString() + "_cutting_top_right_idle"),6.0,0.0,0,0,1148846080,0);
             Function.Call((Hash)0xC77720A12FE14A86,Bag,The_Diamond_Confinement.TestCutsceneAnim,("ver_0" + animationchoice.ToString() + "_cutting_top_right_idle_hei_p_m_bag_var22_arm_s"),"anim_heist@hs3f@ig11_steal_painting@male@",(float)1000.0,(float)0.0,0,(float)1000.0);
             Function.Call((Hash)0xC77720A12FE14A86,SwitchBlade,The_Diamond_Confinement.TestCutsceneAnim,("ver_0" + animationchoice.ToString() + "_cutting_top_right_idle_w_me_switchblade"),The_Diamond_Confinement.LoadDict("anim_heist@hs3f@ig11_steal_painting@male@"),(float)1000.0,(float)0.0,0,(float)1000.0);
             Anims.FORCE_ENTITY_AI_AND_ANIMATION_UPDATE(SwitchBlade);
-            Function.Call((Hash)0xC77720A12FE14A86,Painting,The_Diamond_Confinement.TestCutsceneAnim,("ver_0" + animationchoice.ToString() + "_cutting_top_right_idle_ch_prop_ch_sec_cabinet_02a"),"anim_heist@hs3f@ig11_steal_painting@male@",(float)1000.0,(float)0.0,0,(float)1000.0);
+            Function.Call((Hash)0xC77720A12FE14A86,cabinet,The_Diamond_Confinement.TestCutsceneAnim,("ver_0" + animationchoice.ToString() + "_cutting_top_right_idle_ch_prop_ch_sec_cabinet_02a"),"anim_heist@hs3f@ig11_steal_painting@male@",(float)1000.0,(float)0.0,0,(float)1000.0);
             Function.Call((Hash)0xC77720A12FE14A86,loot,The_Diamond_Confinement.TestCutsceneAnim,("ver_0" + animationchoice.ToString() + "_cutting_top_right_idle_ch_prop_vault_painting_01a"),"anim_heist@hs3f@ig11_steal_painting@male@",(float)1000.0,(float)0.0,0,(float)1000.0);
             Function.Call((Hash)0xE32EFE9AB4A9AA0C,The_Diamond_Confinement.CutsceneCam,The_Diamond_Confinement.TestCutsceneAnim,("ver_0" + animationchoice.ToString() + "_cutting_top_right_cam_tre"),"anim_heist@hs3f@ig11_steal_painting@male@");
             Anims.SET_SYNCHRONIZED_SCENE_LOOPED(The_Diamond_Confinement.TestCutsceneAnim,true);
@@ -217,24 +217,24 @@ namespace The_Diamond_Confinement
         case 2:
           Screen.ShowHelpTextThisFrame("~INPUT_MOVE_DOWN_ONLY~ to cut down.");
           if(Game.IsControlPressed((GTA.Control)33)) {
-            The_Diamond_Confinement.TestCutsceneAnim = Function.Call<int>((Hash)0x8C18E0F9080ADD73,Painting.Position.X,Painting.Position.Y,Painting.Position.Z,Painting.Rotation.X,Painting.Rotation.Y,Painting.Rotation.Z,2);
+            The_Diamond_Confinement.TestCutsceneAnim = Function.Call<int>((Hash)0x8C18E0F9080ADD73,cabinet.Position.X,cabinet.Position.Y,cabinet.Position.Z,cabinet.Rotation.X,cabinet.Rotation.Y,cabinet.Rotation.Z,2);
             Function.Call((Hash)0xEEA929141F699854,Game.Player.Character,The_Diamond_Confinement.TestCutsceneAnim,"anim_heist@hs3f@ig11_steal_painting@male@",("ver_0" + animationchoice.ToString() + "_cutting_right_top_to_bottom"),6.0,0.0,0,0,1148846080,0);
             Function.Call((Hash)0xC77720A12FE14A86,Bag,The_Diamond_Confinement.TestCutsceneAnim,("ver_0" + animationchoice.ToString() + "_cutting_right_top_to_bottom_hei_p_m_bag_var22_arm_s"),"anim_heist@hs3f@ig11_steal_painting@male@",(float)1000.0,(float)0.0,0,(float)1000.0);
             Function.Call((Hash)0xC77720A12FE14A86,SwitchBlade,The_Diamond_Confinement.TestCutsceneAnim,("ver_0" + animationchoice.ToString() + "_cutting_right_top_to_bottom_w_me_switchblade"),The_Diamond_Confinement.LoadDict("anim_heist@hs3f@ig11_steal_painting@male@"),(float)1000.0,(float)0.0,0,(float)1000.0);
             Anims.FORCE_ENTITY_AI_AND_ANIMATION_UPDATE(SwitchBlade);
-            Function.Call((Hash)0xC77720A12FE14A86,Painting,The_Diamond_Confinement.TestCutsceneAnim,("ver_0" + animationchoice.ToString() + "_cutting_right_top_to_bottom_ch_prop_ch_sec_cabinet_02a"),"anim_heist@hs3f@ig11_steal_painting@male@",(float)1000.0,(float)0.0,0,(float)1000.0);
+            Function.Call((Hash)0xC77720A12FE14A86,cabinet,The_Diamond_Confinement.TestCutsceneAnim,("ver_0" + animationchoice.ToString() + "_cutting_right_top_to_bottom_ch_prop_ch_sec_cabinet_02a"),"anim_heist@hs3f@ig11_steal_painting@male@",(float)1000.0,(float)0.0,0,(float)1000.0);
             Function.Call((Hash)0xC77720A12FE14A86,loot,The_Diamond_Confinement.TestCutsceneAnim,("ver_0" + animationchoice.ToString() + "_cutting_right_top_to_bottom_ch_prop_vault_painting_01a"),"anim_heist@hs3f@ig11_steal_painting@male@",(float)1000.0,(float)0.0,0,(float)1000.0);
             Function.Call((Hash)0xE32EFE9AB4A9AA0C,The_Diamond_Confinement.CutsceneCam,The_Diamond_Confinement.TestCutsceneAnim,("ver_0" + animationchoice.ToString() + "_cutting_right_top_to_bottom_cam"),"anim_heist@hs3f@ig11_steal_painting@male@");
             Anims.SET_SYNCHRONIZED_SCENE_LOOPED(The_Diamond_Confinement.TestCutsceneAnim,false);
             while(!Function.Call<bool>((Hash)0x20B711662962B472,Game.Player.Character,The_Diamond_Confinement.LoadDict("anim_heist@hs3f@ig11_steal_painting@male@"),("ver_0" + animationchoice.ToString() + "_cutting_right_top_to_bottom"),3)) {
               Script.Wait(0);
             }
-            The_Diamond_Confinement.TestCutsceneAnim = Function.Call<int>((Hash)0x8C18E0F9080ADD73,Painting.Position.X,Painting.Position.Y,Painting.Position.Z,Painting.Rotation.X,Painting.Rotation.Y,Painting.Rotation.Z,2);
+            The_Diamond_Confinement.TestCutsceneAnim = Function.Call<int>((Hash)0x8C18E0F9080ADD73,cabinet.Position.X,cabinet.Position.Y,cabinet.Position.Z,cabinet.Rotation.X,cabinet.Rotation.Y,cabinet.Rotation.Z,2);
             Function.Call((Hash)0xEEA929141F699854,Game.Player.Character,The_Diamond_Confinement.TestCutsceneAnim,"anim_heist@hs3f@ig11_steal_painting@male@",("ver_0" + animationchoice.ToString() + "_cutting_bottom_right_idle"),6.0,0.0,0,0,1148846080,0);
             Function.Call((Hash)0xC77720A12FE14A86,Bag,The_Diamond_Confinement.TestCutsceneAnim,("ver_0" + animationchoice.ToString() + "_cutting_bottom_right_idle_hei_p_m_bag_var22_arm_s"),"anim_heist@hs3f@ig11_steal_painting@male@",(float)1000.0,(float)0.0,0,(float)1000.0);
             Function.Call((Hash)0xC77720A12FE14A86,SwitchBlade,The_Diamond_Confinement.TestCutsceneAnim,("ver_0" + animationchoice.ToString() + "_cutting_bottom_right_idle_w_me_switchblade"),The_Diamond_Confinement.LoadDict("anim_heist@hs3f@ig11_steal_painting@male@"),(float)1000.0,(float)0.0,0,(float)1000.0);
             Anims.FORCE_ENTITY_AI_AND_ANIMATION_UPDATE(SwitchBlade);
-            Function.Call((Hash)0xC77720A12FE14A86,Painting,The_Diamond_Confinement.TestCutsceneAnim,("ver_0" + animationchoice.ToString() + "_cutting_bottom_right_idle_ch_prop_ch_sec_cabinet_02a"),"anim_heist@hs3f@ig11_steal_painting@male@",(float)1000.0,(float)0.0,0,(float)1000.0);
+            Function.Call((Hash)0xC77720A12FE14A86,cabinet,The_Diamond_Confinement.TestCutsceneAnim,("ver_0" + animationchoice.ToString() + "_cutting_bottom_right_idle_ch_prop_ch_sec_cabinet_02a"),"anim_heist@hs3f@ig11_steal_painting@male@",(float)1000.0,(float)0.0,0,(float)1000.0);
             Function.Call((Hash)0xC77720A12FE14A86,loot,The_Diamond_Confinement.TestCutsceneAnim,("ver_0" + animationchoice.ToString() + "_cutting_bottom_right_idle_ch_prop_vault_painting_01a"),"anim_heist@hs3f@ig11_steal_painting@male@",(float)1000.0,(float)0.0,0,(float)1000.0);
             Function.Call((Hash)0xE32EFE9AB4A9AA0C,The_Diamond_Confinement.CutsceneCam,The_Diamond_Confinement.TestCutsceneAnim,("ver_0" + animationchoice.ToString() + "_cutting_bottom_right_idle_cam_bre"),"anim_heist@hs3f@ig11_steal_painting@male@");
             Anims.SET_SYNCHRONIZED_SCENE_LOOPED(The_Diamond_Confinement.TestCutsceneAnim,true);
@@ -244,24 +244,24 @@ namespace The_Diamond_Confinement
         case 3:
           Screen.ShowHelpTextThisFrame("~INPUT_MOVE_LEFT_ONLY~ to cut left.");
           if(Game.IsControlPressed((GTA.Control)34)) {
-            The_Diamond_Confinement.TestCutsceneAnim = Function.Call<int>((Hash)0x8C18E0F9080ADD73,Painting.Position.X,Painting.Position.Y,Painting.Position.Z,Painting.Rotation.X,Painting.Rotation.Y,Painting.Rotation.Z,2);
+            The_Diamond_Confinement.TestCutsceneAnim = Function.Call<int>((Hash)0x8C18E0F9080ADD73,cabinet.Position.X,cabinet.Position.Y,cabinet.Position.Z,cabinet.Rotation.X,cabinet.Rotation.Y,cabinet.Rotation.Z,2);
             Function.Call((Hash)0xEEA929141F699854,Game.Player.Character,The_Diamond_Confinement.TestCutsceneAnim,"anim_heist@hs3f@ig11_steal_painting@male@",("ver_0" + animationchoice.ToString() + "_cutting_bottom_right_to_left"),6.0,0.0,0,0,1148846080,0);
             Function.Call((Hash)0xC77720A12FE14A86,Bag,The_Diamond_Confinement.TestCutsceneAnim,("ver_0" + animationchoice.ToString() + "_cutting_bottom_right_to_left_hei_p_m_bag_var22_arm_s"),"anim_heist@hs3f@ig11_steal_painting@male@",(float)1000.0,(float)0.0,0,(float)1000.0);
             Function.Call((Hash)0xC77720A12FE14A86,SwitchBlade,The_Diamond_Confinement.TestCutsceneAnim,("ver_0" + animationchoice.ToString() + "_cutting_bottom_right_to_left_w_me_switchblade"),The_Diamond_Confinement.LoadDict("anim_heist@hs3f@ig11_steal_painting@male@"),(float)1000.0,(float)0.0,0,(float)1000.0);
             Anims.FORCE_ENTITY_AI_AND_ANIMATION_UPDATE(SwitchBlade);
-            Function.Call((Hash)0xC77720A12FE14A86,Painting,The_Diamond_Confinement.TestCutsceneAnim,("ver_0" + animationchoice.ToString() + "_cutting_bottom_right_to_left_ch_prop_ch_sec_cabinet_02a"),"anim_heist@hs3f@ig11_steal_painting@male@",(float)1000.0,(float)0.0,0,(float)1000.0);
+            Function.Call((Hash)0xC77720A12FE14A86,cabinet,The_Diamond_Confinement.TestCutsceneAnim,("ver_0" + animationchoice.ToString() + "_cutting_bottom_right_to_left_ch_prop_ch_sec_cabinet_02a"),"anim_heist@hs3f@ig11_steal_painting@male@",(float)1000.0,(float)0.0,0,(float)1000.0);
             Function.Call((Hash)0xC77720A12FE14A86,loot,The_Diamond_Confinement.TestCutsceneAnim,("ver_0" + animationchoice.ToString() + "_cutting_bottom_right_to_left_ch_prop_vault_painting_01a"),"anim_heist@hs3f@ig11_steal_painting@male@",(float)1000.0,(float)0.0,0,(float)1000.0);
             Function.Call((Hash)0xE32EFE9AB4A9AA0C,The_Diamond_Confinement.CutsceneCam,The_Diamond_Confinement.TestCutsceneAnim,("ver_0" + animationchoice.ToString() + "_cutting_bottom_right_to_left_cam"),"anim_heist@hs3f@ig11_steal_painting@male@");
             Anims.SET_SYNCHRONIZED_SCENE_LOOPED(The_Diamond_Confinement.TestCutsceneAnim,false);
             while(!Function.Call<bool>((Hash)0x20B711662962B472,Game.Player.Character,The_Diamond_Confinement.LoadDict("anim_heist@hs3f@ig11_steal_painting@male@"),("ver_0" + animationchoice.ToString() + "_cutting_bottom_right_to_left"),3)) {
               Script.Wait(0);
             }
-            The_Diamond_Confinement.TestCutsceneAnim = Function.Call<int>((Hash)0x8C18E0F9080ADD73,Painting.Position.X,Painting.Position.Y,Painting.Position.Z,Painting.Rotation.X,Painting.Rotation.Y,Painting.Rotation.Z,2);
+            The_Diamond_Confinement.TestCutsceneAnim = Function.Call<int>((Hash)0x8C18E0F9080ADD73,cabinet.Position.X,cabinet.Position.Y,cabinet.Position.Z,cabinet.Rotation.X,cabinet.Rotation.Y,cabinet.Rotation.Z,2);
             Function.Call((Hash)0xEEA929141F699854,Game.Player.Character,The_Diamond_Confinement.TestCutsceneAnim,"anim_heist@hs3f@ig11_steal_painting@male@",("ver_0" + animationchoice.ToString() + "_cutting_top_left_idle"),6.0,0.0,0,0,1148846080,0);
             Function.Call((Hash)0xC77720A12FE14A86,Bag,The_Diamond_Confinement.TestCutsceneAnim,("ver_0" + animationchoice.ToString() + "_cutting_top_left_idle_hei_p_m_bag_var22_arm_s"),"anim_heist@hs3f@ig11_steal_painting@male@",(float)1000.0,(float)0.0,0,(float)1000.0);
             Function.Call((Hash)0xC77720A12FE14A86,SwitchBlade,The_Diamond_Confinement.TestCutsceneAnim,("ver_0" + animationchoice.ToString() + "_cutting_top_left_idle_w_me_switchblade"),The_Diamond_Confinement.LoadDict("anim_heist@hs3f@ig11_steal_painting@male@"),(float)1000.0,(float)0.0,0,(float)1000.0);
             Anims.FORCE_ENTITY_AI_AND_ANIMATION_UPDATE(SwitchBlade);
-            Function.Call((Hash)0xC77720A12FE14A86,Painting,The_Diamond_Confinement.TestCutsceneAnim,("ver_0" + animationchoice.ToString() + "_cutting_top_left_idle_ch_prop_ch_sec_cabinet_02a"),"anim_heist@hs3f@ig11_steal_painting@male@",(float)1000.0,(float)0.0,0,(float)1000.0);
+            Function.Call((Hash)0xC77720A12FE14A86,cabinet,The_Diamond_Confinement.TestCutsceneAnim,("ver_0" + animationchoice.ToString() + "_cutting_top_left_idle_ch_prop_ch_sec_cabinet_02a"),"anim_heist@hs3f@ig11_steal_painting@male@",(float)1000.0,(float)0.0,0,(float)1000.0);
             Function.Call((Hash)0xC77720A12FE14A86,loot,The_Diamond_Confinement.TestCutsceneAnim,("ver_0" + animationchoice.ToString() + "_cutting_top_left_idle_ch_prop_vault_painting_01a"),"anim_heist@hs3f@ig11_steal_painting@male@",(float)1000.0,(float)0.0,0,(float)1000.0);
             Function.Call((Hash)0xE32EFE9AB4A9AA0C,The_Diamond_Confinement.CutsceneCam,The_Diamond_Confinement.TestCutsceneAnim,("ver_0" + animationchoice.ToString() + "_cutting_top_left_idle_cam_bre"),"anim_heist@hs3f@ig11_steal_painting@male@");
             Anims.SET_SYNCHRONIZED_SCENE_LOOPED(The_Diamond_Confinement.TestCutsceneAnim,true);
@@ -271,24 +271,24 @@ namespace The_Diamond_Confinement
         case 4:
           Screen.ShowHelpTextThisFrame("~INPUT_MOVE_DOWN_ONLY~ to cut down.");
           if(Game.IsControlPressed((GTA.Control)33)) {
-            The_Diamond_Confinement.TestCutsceneAnim = Function.Call<int>((Hash)0x8C18E0F9080ADD73,Painting.Position.X,Painting.Position.Y,Painting.Position.Z,Painting.Rotation.X,Painting.Rotation.Y,Painting.Rotation.Z,2);
+            The_Diamond_Confinement.TestCutsceneAnim = Function.Call<int>((Hash)0x8C18E0F9080ADD73,cabinet.Position.X,cabinet.Position.Y,cabinet.Position.Z,cabinet.Rotation.X,cabinet.Rotation.Y,cabinet.Rotation.Z,2);
             Function.Call((Hash)0xEEA929141F699854,Game.Player.Character,The_Diamond_Confinement.TestCutsceneAnim,"anim_heist@hs3f@ig11_steal_painting@male@",("ver_0" + animationchoice.ToString() + "_cutting_left_top_to_bottom"),6.0,0.0,0,0,1148846080,0);
             Function.Call((Hash)0xC77720A12FE14A86,Bag,The_Diamond_Confinement.TestCutsceneAnim,("ver_0" + animationchoice.ToString() + "_cutting_left_top_to_bottom_hei_p_m_bag_var22_arm_s"),"anim_heist@hs3f@ig11_steal_painting@male@",(float)1000.0,(float)0.0,0,(float)1000.0);
             Function.Call((Hash)0xC77720A12FE14A86,SwitchBlade,The_Diamond_Confinement.TestCutsceneAnim,("ver_0" + animationchoice.ToString() + "_cutting_left_top_to_bottom_w_me_switchblade"),The_Diamond_Confinement.LoadDict("anim_heist@hs3f@ig11_steal_painting@male@"),(float)1000.0,(float)0.0,0,(float)1000.0);
             Anims.FORCE_ENTITY_AI_AND_ANIMATION_UPDATE(SwitchBlade);
-            Function.Call((Hash)0xC77720A12FE14A86,Painting,The_Diamond_Confinement.TestCutsceneAnim,("ver_0" + animationchoice.ToString() + "_cutting_left_top_to_bottom_ch_prop_ch_sec_cabinet_02a"),"anim_heist@hs3f@ig11_steal_painting@male@",(float)1000.0,(float)0.0,0,(float)1000.0);
+            Function.Call((Hash)0xC77720A12FE14A86,cabinet,The_Diamond_Confinement.TestCutsceneAnim,("ver_0" + animationchoice.ToString() + "_cutting_left_top_to_bottom_ch_prop_ch_sec_cabinet_02a"),"anim_heist@hs3f@ig11_steal_painting@male@",(float)1000.0,(float)0.0,0,(float)1000.0);
             Function.Call((Hash)0xC77720A12FE14A86,loot,The_Diamond_Confinement.TestCutsceneAnim,("ver_0" + animationchoice.ToString() + "_cutting_left_top_to_bottom_ch_prop_vault_painting_01a"),"anim_heist@hs3f@ig11_steal_painting@male@",(float)1000.0,(float)0.0,0,(float)1000.0);
             Function.Call((Hash)0xE32EFE9AB4A9AA0C,The_Diamond_Confinement.CutsceneCam,The_Diamond_Confinement.TestCutsceneAnim,("ver_0" + animationchoice.ToString() + "_cutting_left_top_to_bottom_cam"),"anim_heist@hs3f@ig11_steal_painting@male@");
             Anims.SET_SYNCHRONIZED_SCENE_LOOPED(The_Diamond_Confinement.TestCutsceneAnim,false);
             while(!Function.Call<bool>((Hash)0x20B711662962B472,Game.Player.Character,The_Diamond_Confinement.LoadDict("anim_heist@hs3f@ig11_steal_painting@male@"),("ver_0" + animationchoice.ToString() + "_cutting_left_top_to_bottom"),3)) {
               Script.Wait(0);
             }
-            The_Diamond_Confinement.TestCutsceneAnim = Function.Call<int>((Hash)0x8C18E0F9080ADD73,Painting.Position.X,Painting.Position.Y,Painting.Position.Z,Painting.Rotation.X,Painting.Rotation.Y,Painting.Rotation.Z,2);
+            The_Diamond_Confinement.TestCutsceneAnim = Function.Call<int>((Hash)0x8C18E0F9080ADD73,cabinet.Position.X,cabinet.Position.Y,cabinet.Position.Z,cabinet.Rotation.X,cabinet.Rotation.Y,cabinet.Rotation.Z,2);
             Function.Call((Hash)0xEEA929141F699854,Game.Player.Character,The_Diamond_Confinement.TestCutsceneAnim,"anim_heist@hs3f@ig11_steal_painting@male@",("ver_0" + animationchoice.ToString() + "_with_painting_exit"),6.0,0.0,0,0,1148846080,0);
             Function.Call((Hash)0xC77720A12FE14A86,Bag,The_Diamond_Confinement.TestCutsceneAnim,("ver_0" + animationchoice.ToString() + "_with_painting_exit_hei_p_m_bag_var22_arm_s"),"anim_heist@hs3f@ig11_steal_painting@male@",(float)1000.0,(float)0.0,0,(float)1000.0);
             Function.Call((Hash)0xC77720A12FE14A86,SwitchBlade,The_Diamond_Confinement.TestCutsceneAnim,("ver_0" + animationchoice.ToString() + "_with_painting_exit_w_me_switchblade"),The_Diamond_Confinement.LoadDict("anim_heist@hs3f@ig11_steal_painting@male@"),(float)1000.0,(float)0.0,0,(float)1000.0);
             Anims.FORCE_ENTITY_AI_AND_ANIMATION_UPDATE(SwitchBlade);
-            Function.Call((Hash)0xC77720A12FE14A86,Painting,The_Diamond_Confinement.TestCutsceneAnim,("ver_0" + animationchoice.ToString() + "_with_painting_exit_ch_prop_ch_sec_cabinet_02a"),"anim_heist@hs3f@ig11_steal_painting@male@",(float)1000.0,(float)0.0,0,(float)1000.0);
+            Function.Call((Hash)0xC77720A12FE14A86,cabinet,The_Diamond_Confinement.TestCutsceneAnim,("ver_0" + animationchoice.ToString() + "_with_painting_exit_ch_prop_ch_sec_cabinet_02a"),"anim_heist@hs3f@ig11_steal_painting@male@",(float)1000.0,(float)0.0,0,(float)1000.0);
             Function.Call((Hash)0xC77720A12FE14A86,loot,The_Diamond_Confinement.TestCutsceneAnim,("ver_0" + animationchoice.ToString() + "_with_painting_exit_ch_prop_vault_painting_01a"),"anim_heist@hs3f@ig11_steal_painting@male@",(float)1000.0,(float)0.0,0,(float)1000.0);
             // The exit camera clip names do not follow the shared prefix pattern, so each variant
             // is named here separately.
@@ -328,11 +328,11 @@ namespace The_Diamond_Confinement
             // The cabinet loses its blip and leaves PCSpawn, so BlipUpPaintings and onTick skip it
             // from now on.
             if(PCSpawn.Count > 0) {
-              if(Painting.AttachedBlip != null) {
-                Painting.AttachedBlip.Delete();
+              if(cabinet.AttachedBlip != null) {
+                cabinet.AttachedBlip.Delete();
               }
-              Painting.MarkAsNoLongerNeeded();
-              PCSpawn.Remove(Painting);
+              cabinet.MarkAsNoLongerNeeded();
+              PCSpawn.Remove(cabinet);
             }
             // Deleted and set to null so stage 0 creates fresh props for the next painting.
             if(SwitchBlade != null) {
