@@ -887,26 +887,26 @@ namespace The_Diamond_Confinement
                             Cash.IsPositionFrozen = true;
                             if (Cash.Model == "h4_prop_h4_cash_stack_01a")
                             {
-                                Cash.AttachedBlip.Sprite = (BlipSprite)(500);
+                                Cash.AttachedBlip.Sprite = (BlipSprite)500;
                             }
                             else if (Cash.Model == "h4_prop_h4_gold_stack_01a")
                             {
-                                Cash.AttachedBlip.Sprite = (BlipSprite)(618);
+                                Cash.AttachedBlip.Sprite = (BlipSprite)618;
                             }
                             else if (Cash.Model == "h4_prop_h4_coke_stack_01a")
                             {
-                                Cash.AttachedBlip.Sprite = (BlipSprite)(514);
+                                Cash.AttachedBlip.Sprite = (BlipSprite)514;
                             }
                             else if (Cash.Model == "h4_prop_h4_weed_stack_01a")
                             {
-                                Cash.AttachedBlip.Sprite = (BlipSprite)(496);
+                                Cash.AttachedBlip.Sprite = (BlipSprite)496;
                             }
                             else if (Cash.Model == "tr_prop_tr_corp_servercln_01a")
                             {
-                                Cash.AttachedBlip.Sprite = (BlipSprite)(515);
+                                Cash.AttachedBlip.Sprite = (BlipSprite)515;
                             }
 
-                            Cash.AttachedBlip.Color = (BlipColor)(2);
+                            Cash.AttachedBlip.Color = (BlipColor)2;
                             Cash.AttachedBlip.Name = "Loot";
                         }
                     }
