@@ -37,7 +37,7 @@ namespace The_Diamond_Confinement
                 // to it.
                 Script.Yield();
             }
-            Blip pickupblip = GTA.Native.Function.Call<GTA.Blip>(GTA.Native.Hash.ADD_BLIP_FOR_PICKUP, pickup);
+            Blip pickupblip = Function.Call<Blip>(Hash.ADD_BLIP_FOR_PICKUP, pickup);
             while (pickupblip != null && !pickupblip.Exists())
             {
                 Script.Yield();
@@ -187,15 +187,15 @@ namespace The_Diamond_Confinement
                                     blip = Function.Call<Blip>(Hash.GET_BLIP_FROM_ENTITY, pickup);
                                     Script.Yield();
                                 }
-                                int handle1 = blip.Handle;
-                                while (handle1 != blip.Handle)
+                                int handle = blip.Handle;
+                                while (handle != blip.Handle)
                                 {
-                                    handle1 = blip.Handle;
+                                    handle = blip.Handle;
                                     Script.Yield();
                                 }
                                 // REMOVE_BLIP takes the handle by address. That is why the handle
                                 // is copied into a local int, and why the method is unsafe.
-                                Function.Call(Hash.REMOVE_BLIP, &handle1);
+                                Function.Call(Hash.REMOVE_BLIP, &handle);
                                 // Deleted only once its marker is found and removed.
                                 pickup.Delete();
 
@@ -229,14 +229,14 @@ namespace The_Diamond_Confinement
                             blip = Function.Call<Blip>(Hash.GET_BLIP_FROM_ENTITY, pickup);
                             Script.Yield();
                         }
-                        int handle1 = blip.Handle;
-                        while (handle1 != blip.Handle)
+                        int handle = blip.Handle;
+                        while (handle != blip.Handle)
                         {
-                            handle1 = blip.Handle;
+                            handle = blip.Handle;
                             Script.Yield();
                         }
                         // The handle is passed by address, as in CHECK_PICKUPS.
-                        Function.Call(Hash.REMOVE_BLIP, &handle1);
+                        Function.Call(Hash.REMOVE_BLIP, &handle);
                         pickup.Delete();
 
                         pickupList.Remove(pickup);
